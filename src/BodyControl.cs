@@ -293,8 +293,9 @@ public class BodyControl : MonoBehaviour {
 	
 	void Button () {
 		// Stops every running coroutine on this object, including a burst, the pump cycle or a
-		// pending slide reset, so recoilOn can be left flipped.
+		// pending slide reset, so recoilOn is cleared and the next trigger tap starts a shot.
 		StopAllCoroutines();
+		recoilOn = false;
 		magazineAudio.clip = audioMagazine;
        	magazineAudio.Play();
 		if(!battOn){
