@@ -9,7 +9,6 @@ using UnityEngine;
 public static class Example {
 
 	static readonly string[] bodyFlags = { "bottle", "battOn", "Spell", "pumpa", "rafalIsOn" };
-	static readonly string[] tapped = { "Trigger", "Button", "Rotate", "Slide", "BazTrigger", "BazButton", "BazShell", "Play", "Zone", "First Person Controller" };
 	static readonly Dictionary<string, GameObject> scene = new Dictionary<string, GameObject>();
 	const float frame = 0.02f;
 
@@ -71,7 +70,9 @@ public static class Example {
 		Make<audioPlayer, BoxCollider>("Zone", 10, 0).GetComponent<BoxCollider>().isTrigger = true;
 		Make<BoxCollider>("First Person Controller", 20, 0);
 
-		foreach (var name in tapped) {Console.WriteLine(name + " " + scene[name].transform.position);}
+		foreach (var go in scene.Values.Where(g => g.GetComponent<BoxCollider>() != null || g.GetComponent<BoxCollider2D>() != null)) {
+			Console.WriteLine(go.name + " " + go.transform.position);
+		}
 		return true;
 	}
 
