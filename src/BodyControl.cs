@@ -160,7 +160,7 @@ public class BodyControl : MonoBehaviour {
 			if(!rafalIsOn){
 				// Non-battery weapons also need pump, which a reload clears and the slide drag or
 				// startup cycle sets again.
-				if (bulletNum > 0 && magazineOn==false && LockBoo==false && pump) {
+				if (bulletNum > 0 && magazineOn==false && LockBoo==false && pump && !recoilOn) {
 					Recoil ();
 				}
 			} else{
@@ -169,7 +169,7 @@ public class BodyControl : MonoBehaviour {
 		} else {
 			if (bulletNum > 0  && magazineOn==false && LockBoo==false) {
 				if(!rafalIsOn){
-					Recoil();
+					if(!recoilOn){Recoil();}
 				}
 				else{
 					StartCoroutine("rafal");
@@ -181,7 +181,7 @@ public class BodyControl : MonoBehaviour {
 	
 	void Recoil () {
 		// Recoil alternates: the call from Trigger starts a shot and the call from shoot after
-		// fireRate/2 resets the slide.
+		// fireRate/2 resets the slide; a tap or burst tick while a shot is pending fires nothing.
 		recoilOn = !recoilOn;
 		if (recoilOn) {
 			recoilAudio.Play ();
@@ -374,20 +374,20 @@ public class BodyControl : MonoBehaviour {
  
   IEnumerator laser () {
     _laserBm.SetActive(true);
-    colorR = 0f;
-    _laserBm.GetComponent<Renderer>().material.color = new Color(1f,1f,1f,colorR);
+    float colorL = 0f;
+    _laserBm.GetComponent<Renderer>().material.color = new Color(1f,1f,1f,colorL);
     yield return new WaitForSeconds(0.1f); 
     // Fades the beam in over ten 0.1 steps, then out; the clamp keeps the top at exactly 1.
-    while(colorR<1f){
-      colorR = colorR+0.1f;
-      colorR= Mathf.Clamp(colorR,0f,1f); 
-      _laserBm.GetComponent<Renderer>().material.color = new Color(1f,1f,1f,colorR);
+    while(colorL<1f){
+      colorL = colorL+0.1f;
+      colorL= Mathf.Clamp(colorL,0f,1f); 
+      _laserBm.GetComponent<Renderer>().material.color = new Color(1f,1f,1f,colorL);
       yield return new WaitForSeconds(0.01f); 
     }
       yield return new WaitForSeconds(0.05f); 
-    while(colorR>0){
-      colorR = colorR-0.1f;
-      _laserBm.GetComponent<Renderer>().material.color = new Color(1f,1f,1f,colorR);
+    while(colorL>0){
+      colorL = colorL-0.1f;
+      _laserBm.GetComponent<Renderer>().material.color = new Color(1f,1f,1f,colorL);
       yield return new WaitForSeconds(0.01f); 
     }
     _laserBm.SetActive(false);
@@ -436,12 +436,12 @@ public class BodyControl : MonoBehaviour {
 		// Re-checks the fire conditions every rafalRate seconds until the trigger is released.
 		while (triggerOn) {
 			if (!battOn) {
-				if (bulletNum > 0 && magazineOn==false && LockBoo==false && pump) {
+				if (bulletNum > 0 && magazineOn==false && LockBoo==false && pump && !recoilOn) {
 					Recoil ();
 				}
 				yield return new WaitForSeconds (rafalRate);
 			} else {
-				if (bulletNum > 0  && magazineOn==false && LockBoo==false) {
+				if (bulletNum > 0  && magazineOn==false && LockBoo==false && !recoilOn) {
 					Recoil ();
 				}
 				yield return new WaitForSeconds (rafalRate);

@@ -32,7 +32,9 @@ public class JobTests {
 		var shot = Do(Fire);
 		Assert.Equal(2, BodyControl.bulletNum);
 		foreach (var line in new[] { "anim Recoil Start", Shot, "emit Muzzle 1", "emit Shell 1" }) {Assert.Contains(line, shot);}
-		Do(Fire + Fire);
+		// A second tap before the slide comes back fires nothing.
+		Assert.Equal(1, Count(Do("down 2 2;up;" + Fire), Shot));
+		Do(Fire);
 		Assert.DoesNotContain(Shot, Do(Fire));
 		Assert.Equal(0, BodyControl.bulletNum);
 	}
@@ -111,6 +113,11 @@ public class JobTests {
 		Do(Reload + "wait 1.1");
 		Assert.True(scroller.enabled);
 		Assert.Equal(1f, magazine.color.g);
+
+		// The laser's fade leaves the spell's colour alone.
+		Start("Spell", "laser");
+		Do(Safety + "wait 0.7;" + Fire);
+		Assert.Equal(0.9f, GameObject.Find("Magazine").GetComponent<Renderer>().material.color.g, 3);
 	}
 
 	[Fact]
