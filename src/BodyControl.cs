@@ -55,8 +55,8 @@ public class BodyControl : MonoBehaviour {
 	public Component setup;
 	public GameObject canister;
 	bool LockBoo;
-	float colorRe = 1f;
-	float colorR = 1f;
+	float liquidAlpha = 1f;
+	float spellShade = 1f;
 	public bool rafalIsOn;
 	public float rafalRate = 0.2f;
 	int countreklama;
@@ -264,13 +264,13 @@ public class BodyControl : MonoBehaviour {
 		if(Spell){
 			// Each shot darkens the spell by 0.1, so after 10 shots the green and blue channels
 			// reach 0 and keep going negative.
-			colorR = colorR-0.1f;
-			_magazine.GetComponent<Renderer>().material.color = new Color(1f,colorR,colorR,1f);
+			spellShade = spellShade-0.1f;
+			_magazine.GetComponent<Renderer>().material.color = new Color(1f,spellShade,spellShade,1f);
 		}
 		
 		if(canister != null){
-			colorRe = colorRe-0.1f;
-			JSc.GetComponent<Renderer>().material.color = new Color(1f,1f,1f,colorRe);
+			liquidAlpha = liquidAlpha-0.1f;
+			JSc.GetComponent<Renderer>().material.color = new Color(1f,1f,1f,liquidAlpha);
 		}
 	}
 	
@@ -334,8 +334,8 @@ public class BodyControl : MonoBehaviour {
       if(someJS != null){
 				someJS.enabled = true;
 			} 
-			colorR = 1f;
-      _magazine.GetComponent<Renderer>().material.color = new Color(1f,colorR,colorR,1f);
+			spellShade = 1f;
+      _magazine.GetComponent<Renderer>().material.color = new Color(1f,spellShade,spellShade,1f);
       _button.GetComponent<SpriteRenderer>().color = Color.white;
       aaMagazine.Play ("iddle");
       magazineOn= false;
@@ -360,7 +360,7 @@ public class BodyControl : MonoBehaviour {
       _button.GetComponent<SpriteRenderer>().color = Color.white;
       aaMagazine.Play ("iddle");
       JSc.GetComponent<Renderer>().material.color = new Color(1f,1f,1f,1f);
-      if(canister != null){colorRe = 1f;
+      if(canister != null){liquidAlpha = 1f;
 			canister.GetComponent<SpriteRenderer>().color = new Color(1f,1f,1f,1f);}
             if(someJS != null){
 				someJS.enabled = true;
