@@ -305,7 +305,7 @@ public class BodyControl : MonoBehaviour {
 			}
 			else if(bottle){
 				reklamaStart();
-				StartCoroutine ("bootleS");
+				StartCoroutine ("BottleCo");
 			}
 			else{
 				reklamaStart();
@@ -348,7 +348,7 @@ public class BodyControl : MonoBehaviour {
   /// <summary>
   /// Bottle reload: like SpellCo but waits 0.55 s and also restores canister and JSc opacity.
   /// </summary>
-  IEnumerator bootleS(){
+  IEnumerator BottleCo(){
     magazineOn = !magazineOn;
 		if (magazineOn) {
 			_button.GetComponent<SpriteRenderer>().color = Color.gray;
