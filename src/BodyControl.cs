@@ -359,9 +359,9 @@ public class BodyControl : MonoBehaviour {
       yield return new WaitForSeconds(0.55f);
       _button.GetComponent<SpriteRenderer>().color = Color.white;
       aaMagazine.Play ("iddle");
-      JSc.GetComponent<Renderer>().material.color = new Color(1f,1f,1f,1f);
+      JSc.GetComponent<Renderer>().material.color = Color.white;
       if(canister != null){liquidAlpha = 1f;
-			canister.GetComponent<SpriteRenderer>().color = new Color(1f,1f,1f,1f);}
+			canister.GetComponent<SpriteRenderer>().color = Color.white;}
             if(someJS != null){
 				someJS.enabled = true;
 			} 
