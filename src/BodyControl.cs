@@ -374,20 +374,20 @@ public class BodyControl : MonoBehaviour {
  
   IEnumerator laser () {
     _laserBm.SetActive(true);
-    float colorL = 0f;
-    _laserBm.GetComponent<Renderer>().material.color = new Color(1f,1f,1f,colorL);
+    float laserAlpha = 0f;
+    _laserBm.GetComponent<Renderer>().material.color = new Color(1f,1f,1f,laserAlpha);
     yield return new WaitForSeconds(0.1f); 
     // Fades the beam in over ten 0.1 steps, then out; the clamp keeps the top at exactly 1.
-    while(colorL<1f){
-      colorL = colorL+0.1f;
-      colorL= Mathf.Clamp(colorL,0f,1f); 
-      _laserBm.GetComponent<Renderer>().material.color = new Color(1f,1f,1f,colorL);
+    while(laserAlpha<1f){
+      laserAlpha = laserAlpha+0.1f;
+      laserAlpha= Mathf.Clamp(laserAlpha,0f,1f); 
+      _laserBm.GetComponent<Renderer>().material.color = new Color(1f,1f,1f,laserAlpha);
       yield return new WaitForSeconds(0.01f); 
     }
       yield return new WaitForSeconds(0.05f); 
-    while(colorL>0){
-      colorL = colorL-0.1f;
-      _laserBm.GetComponent<Renderer>().material.color = new Color(1f,1f,1f,colorL);
+    while(laserAlpha>0){
+      laserAlpha = laserAlpha-0.1f;
+      _laserBm.GetComponent<Renderer>().material.color = new Color(1f,1f,1f,laserAlpha);
       yield return new WaitForSeconds(0.01f); 
     }
     _laserBm.SetActive(false);
